@@ -1,0 +1,5 @@
+namespace FMod {
+    public class SaveScreenshotToPC : UnityEngine.MonoBehaviour
+    {
+    }
+}
