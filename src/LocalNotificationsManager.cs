@@ -74,6 +74,7 @@ public class LocalNotificationsManager : MonoBehaviour
 
     private void RequestAndroidUserPermission()
     {
+        Unity.Notifications.Android.AndroidNotificationCenter.RequestPermission();
     }
 
     private void ClearAllNotifications()
@@ -91,6 +92,7 @@ public class LocalNotificationsManager : MonoBehaviour
 
     private void ClearAllAndroidNotification()
     {
+        Unity.Notifications.Android.AndroidNotificationCenter.CancelAllNotifications();
     }
 
     private void ScheduleAllNotifications()
@@ -116,5 +118,6 @@ public class LocalNotificationsManager : MonoBehaviour
 
     private void ScheduleAndroidNotification(Notification notification)
     {
+        Unity.Notifications.Android.AndroidNotificationCenter.SendNotification(new Unity.Notifications.Android.AndroidNotification { Title = notification.title, Text = notification.content, FireTime = DateTime.Now + notification.delay });
     }
 }
