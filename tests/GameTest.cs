@@ -24,6 +24,20 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        ResetStatics();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
+    }
+
+    /// <summary>A new run of the program on the same device: the saved data stays.</summary>
+    protected void Restart()
+    {
+        string dataPath = Application.persistentDataPath;
+        ResetStatics();
+        Application.persistentDataPath = dataPath;
+    }
+
+    private void ResetStatics()
+    {
         if (firstValues == null)
         {
             firstValues = new Dictionary<FieldInfo, object>();
@@ -35,8 +49,6 @@ public abstract class GameTest : IDisposable
         }
         foreach (var first in firstValues)
             first.Key.SetValue(null, DeepCopy(first.Value, new Dictionary<object, object>(ReferenceEqualityComparer.Instance)));
-
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
         Application.logMessageReceived += (message, stack, type) =>
         {
             if (type == LogType.Exception || type == LogType.Error)
