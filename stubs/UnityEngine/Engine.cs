@@ -21,6 +21,8 @@ namespace UnityEngine
         private static Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         private static List<(AsyncOperation operation, int index)> sceneLoads = new List<(AsyncOperation, int)>();
         private static int buildDepth;
+        private static Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+        private static Dictionary<Type, int> executionOrders = new Dictionary<Type, int>();
 
         public static void RegisterScene(int buildIndex, Action build) => scenes[buildIndex] = build;
 
@@ -307,28 +309,29 @@ namespace UnityEngine
 
         private static int ExecutionOrder(MonoBehaviour behaviour)
         {
-            return behaviour.GetType().GetCustomAttribute<DefaultExecutionOrder>(true)?.order ?? 0;
+            if (!executionOrders.TryGetValue(behaviour.GetType(), out int order))
+                executionOrders[behaviour.GetType()] = order = behaviour.GetType().GetCustomAttribute<DefaultExecutionOrder>(true)?.order ?? 0;
+            return order;
         }
 
         /// <summary>Calls the script's own message method, public or not; an exception is logged, as Unity does.</summary>
         internal static object SendMessage(MonoBehaviour behaviour, string message, params object[] args)
         {
-            for (Type type = behaviour.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            if (!messages.TryGetValue((behaviour.GetType(), message), out MethodInfo method))
             {
-                MethodInfo method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (method == null || method.GetParameters().Length != args.Length)
-                    continue;
-                try
-                {
-                    return method.Invoke(behaviour, args);
-                }
-                catch (TargetInvocationException e)
-                {
-                    Debug.LogException(e.InnerException);
-                    return null;
-                }
+                for (Type type = behaviour.GetType(); method == null && type != typeof(MonoBehaviour); type = type.BaseType)
+                    method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Array.ConvertAll(args, a => a.GetType()), null);
+                messages[(behaviour.GetType(), message)] = method;
             }
-            return null;
+            try
+            {
+                return method?.Invoke(behaviour, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+                return null;
+            }
         }
     }
 
