@@ -8,6 +8,6 @@ public static class PushNotificationHandler
     /// </summary>
     public static void HandleAdditionalData(string key, object value)
     {
-        FMod.Analytics.LogEvent(key, 1, new Dictionary<string, object> { { "value", value } });
+        FMod.Analytics.LogEvent(key, 1, new Dictionary<string, object> { { "data", value } });
     }
 }
