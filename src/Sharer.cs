@@ -46,12 +46,10 @@ public class Sharer : MonoBehaviour
         var filePath = Application.persistentDataPath + "/" + fileName;
         File.WriteAllBytes(filePath, sharingTexture2D.EncodeToPNG());
 
-        // The later SetText replaces the message set before it.
         new NativeShare()
             .SetSubject("Words Sphere - Best words puzzle game for your soul and mind")
             .SetText(message)
             .AddFile(filePath)
-            .SetText("Sharing")
             .Share();
 
         yield return null;

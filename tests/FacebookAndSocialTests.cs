@@ -61,10 +61,7 @@ public class FacebookAndSocialTests : GameTest
         Assert.Equal(4, service.PlayerAvatar.height);
         Assert.Empty(Errors);
 
-        // The next start: a fresh process on the same device.
-        string data = Application.persistentDataPath;
-        new FacebookAndSocialTests();
-        Application.persistentDataPath = data;
+        Restart();
         var next = AddService();
         Assert.False(next.IsLoggedIn);
         Assert.Equal(("42", "Ann Lee", picture), (next.PlayerId, next.PlayerName, next.PlayerAvatarUrl));
@@ -114,9 +111,7 @@ public class FacebookAndSocialTests : GameTest
         var fallback = new Texture2D(1, 1);
         FacebookAvatars Avatar(string id)
         {
-            var go = new GameObject("Avatar");
-            go.AddComponent<RawImage>();
-            var avatar = Wired(go.AddComponent<FacebookAvatars>(), "defaultTexture", fallback);
+            var avatar = Wired(new GameObject("Avatar").AddComponent<FacebookAvatars>(), "defaultTexture", fallback);
             avatar.SetUserId(id);
             return avatar;
         }

@@ -46,7 +46,7 @@ public class ShareAndNotifyTests : GameTest
         Assert.Single(Events.events, e => e.name == "TapShareResult");
         var (subject, text, files) = Assert.Single(NativeShare.shared);
         Assert.StartsWith("Words Sphere", subject);
-        Assert.Equal("Sharing", text);
+        Assert.Equal("Look at this", text);
         Assert.Equal(Path.Combine(Application.persistentDataPath, "WordsSphere.png"), Path.GetFullPath(Assert.Single(files)));
         byte[] png = File.ReadAllBytes(files[0]);
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));

@@ -1,6 +1,6 @@
 // Stand-in for Unity's script attributes. SerializeField marks a private field as serialized (it may also stand
-// on a method, where it means nothing); DefaultExecutionOrder orders the messages Engine sends; the rest are the
-// editor's and only need to exist.
+// on a method, where it means nothing); DefaultExecutionOrder orders the messages Engine sends; RequireComponent
+// adds the component it names; the rest are the editor's and only need to exist.
 using System;
 
 namespace UnityEngine
@@ -60,7 +60,9 @@ namespace UnityEngine
 
     public sealed class RequireComponent : Attribute
     {
-        public RequireComponent(Type requiredComponent) { }
+        public RequireComponent(Type requiredComponent) { this.requiredComponent = requiredComponent; }
+
+        public Type requiredComponent { get; }
     }
 }
 

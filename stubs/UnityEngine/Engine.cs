@@ -61,6 +61,8 @@ namespace UnityEngine
 
         public static void RunFrame(float deltaTime)
         {
+            // What was destroyed between frames goes before the frame starts, as at the end of the frame it came in.
+            DestroyQueued();
             Time.Advance(deltaTime);
             foreach (MonoBehaviour behaviour in Snapshot())
             {
@@ -86,9 +88,7 @@ namespace UnityEngine
                 if (behaviour.isActiveAndEnabled && behaviour.started)
                     SendMessage(behaviour, "LateUpdate");
             }
-            foreach (Object obj in destroyQueue.ToList())
-                DestroyNow(obj);
-            destroyQueue.Clear();
+            DestroyQueued();
             foreach (var load in sceneLoads.ToList())
             {
                 if (load.operation.progress < 0.9f)
@@ -185,6 +185,13 @@ namespace UnityEngine
                 foreach (GameObject go in Descendants(child.gameObject))
                     yield return go;
             }
+        }
+
+        private static void DestroyQueued()
+        {
+            foreach (Object obj in destroyQueue.ToList())
+                DestroyNow(obj);
+            destroyQueue.Clear();
         }
 
         internal static void QueueDestroy(Object obj)

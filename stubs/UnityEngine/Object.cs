@@ -76,6 +76,11 @@ namespace UnityEngine
             // UI parts stand on a RectTransform, which takes the plain Transform's place.
             if (typeof(UI.Graphic).IsAssignableFrom(type))
                 UseRectTransform();
+            foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                if (!components.Any(c => required.requiredComponent.IsInstanceOfType(c)))
+                    AddComponent(required.requiredComponent);
+            }
             var component = (Component)Activator.CreateInstance(type, true);
             Attach(component);
             return component;
