@@ -11,12 +11,6 @@ public class AnalyticsTests : GameTest
 {
     private static List<Dictionary<string, object>> Logged(string name) => Service.events.Where(e => e.name == name).Select(e => e.parameters).ToList();
 
-    private static T Wired<T>(T target, string field, object value)
-    {
-        Wire(target, field, value);
-        return target;
-    }
-
     private static MyAnalytics AddMyAnalytics() => new GameObject("MyAnalytics").AddComponent<MyAnalytics>();
 
     [Fact]
@@ -101,7 +95,7 @@ public class AnalyticsTests : GameTest
         logger.LogEvent();
         Assert.Equal(1f, Assert.Single(Logged("TapPlay"))["value"]);
 
-        var setter = Build(() => Wired(new GameObject("Menu").AddComponent<AnalyticsScreenSetter>(), "screenName", "Menu"));
+        var setter = Build(() => Wire(new GameObject("Menu").AddComponent<AnalyticsScreenSetter>(), "screenName", "Menu"));
         Assert.Equal("Menu", Service.screens["AppRoot"]);
         setter.enabled = false;
         Assert.False(Service.screens.ContainsKey("AppRoot"));
@@ -110,7 +104,7 @@ public class AnalyticsTests : GameTest
     [Fact]
     public void ExposureIsLoggedAtFiveSecondsThenEveryTenUntilDisabled()
     {
-        var exposure = Build(() => Wired(new GameObject("Banner").AddComponent<ExposureAnalytics>(), "objectName", " Banner "));
+        var exposure = Build(() => Wire(new GameObject("Banner").AddComponent<ExposureAnalytics>(), "objectName", " Banner "));
         Engine.RunFrames(4, 1);
         Assert.Empty(Logged("Expose_Banner"));
         Engine.RunFrames(22, 1);

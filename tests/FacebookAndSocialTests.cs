@@ -11,15 +11,9 @@ using Xunit;
 
 public class FacebookAndSocialTests : GameTest
 {
-    private static T Wired<T>(T target, string field, object value)
-    {
-        Wire(target, field, value);
-        return target;
-    }
-
     private static int Logged(string name) => UnityEngine.Analytics.Analytics.events.Count(e => e.name == name);
 
-    private static FacebookService AddService() => Build(() => Wired(new GameObject("Facebook").AddComponent<FacebookService>(), "publishPermissions", new List<string> { "publish_actions" }));
+    private static FacebookService AddService() => Build(() => Wire(new GameObject("Facebook").AddComponent<FacebookService>(), "publishPermissions", new List<string> { "publish_actions" }));
 
     private static string Png(int width, int height)
     {
@@ -111,7 +105,7 @@ public class FacebookAndSocialTests : GameTest
         var fallback = new Texture2D(1, 1);
         FacebookAvatars Avatar(string id)
         {
-            var avatar = Wired(new GameObject("Avatar").AddComponent<FacebookAvatars>(), "defaultTexture", fallback);
+            var avatar = Wire(new GameObject("Avatar").AddComponent<FacebookAvatars>(), "defaultTexture", fallback);
             avatar.SetUserId(id);
             return avatar;
         }
@@ -132,7 +126,7 @@ public class FacebookAndSocialTests : GameTest
     {
         var text = new GameObject("Result").AddComponent<Text>();
         text.text = "Invite";
-        var launcher = Wired(new GameObject("Invite").AddComponent<FacebookAppRequestLauncher>(), "resultText", text);
+        var launcher = Wire(new GameObject("Invite").AddComponent<FacebookAppRequestLauncher>(), "resultText", text);
         FB.HostPicksFriends(new[] { "1", "2", "3" });
         launcher.ShowAppRequestUI();
         Assert.Equal("Invite", text.text);
@@ -151,8 +145,8 @@ public class FacebookAndSocialTests : GameTest
     {
         Application.platform = platform;
         var score = new GameObject("SocialScore").AddComponent<SocialScore>();
-        Wire(score, "mostRecentLeaderboardId", Wired(new MString(), "value", "recent"));
-        Wire(score, "bestScoreLeaderboardId", Wired(new MString(), "value", "best"));
+        Wire(score, "mostRecentLeaderboardId", Wire(new MString(), "value", "recent"));
+        Wire(score, "bestScoreLeaderboardId", Wire(new MString(), "value", "best"));
         score.SubmitMostRecentScore(12);
         score.SubmitBestScore(40);
         Assert.Equal(new[] { ("recent", 12L), ("best", 40L) }.Take(reported), Social.reportedScores);

@@ -105,7 +105,11 @@ public abstract class GameTest : IDisposable
         return result;
     }
 
-    protected static void Wire(object target, string field, object value) => Scenes.Wire(target, field, value);
+    protected static T Wire<T>(T target, string field, object value)
+    {
+        Scenes.Wire(target, field, value);
+        return target;
+    }
 
     protected static void RunFrames(int count) => Engine.RunFrames(count, Frame);
 

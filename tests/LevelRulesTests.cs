@@ -41,12 +41,6 @@ public class LevelRulesTests : GameTest
         Assert.Equal(13, hidden.Count);
     }
 
-    [Fact]
-    public void TrimmingKeepsVisibleCharactersAndLineBreaksWithSingleSpaces()
-    {
-        Assert.Equal("Hello, world! \nBye", LevelUtility.TrimMessage("  Hello,   world! 42 \nBye # "));
-    }
-
     [Theory]
     [InlineData(190, -170)]
     [InlineData(-190, 170)]

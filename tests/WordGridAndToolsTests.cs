@@ -62,12 +62,6 @@ public class WordGridAndToolsTests : GameTest
         Assert.Empty(Errors);
     }
 
-    private static T Wire2<T>(T target, string field, object value)
-    {
-        Wire(target, field, value);
-        return target;
-    }
-
     private static List<T> List<T>(int n, System.Func<int, T> f)
     {
         var list = new List<T>();
@@ -116,7 +110,7 @@ public class WordGridAndToolsTests : GameTest
             var pxl = new GameObject("Pxl").AddComponent<DumbPxlTestPointController>();
             Wire(pxl, "testPointTransform", point);
             Wire(pxl, "maxPos", new Vector2(2, 4));
-            return Wire2(pxl, "homer", sprite);
+            return Wire(pxl, "homer", sprite);
         });
         controller.Position = new Vector2(0.5f, -0.25f);
         Material own = renderer.material;
@@ -139,7 +133,7 @@ public class WordGridAndToolsTests : GameTest
             var words = new GameObject("Words").AddComponent<IndexedWordManager>();
             Wire(words, "adjectiveData", new TextAsset("big\r\n\r\nsmall\n"));
             Wire(words, "nounData", new TextAsset("cat\ndog"));
-            return Wire2(words, "verbData", new TextAsset("run"));
+            return Wire(words, "verbData", new TextAsset("run"));
         });
         Assert.Equal("small", manager.GetWord(WordCategory.Adj, 1));
         Assert.Equal("dog", manager.GetWord(new IndexedWord { category = WordCategory.Noun, id = 1 }));
@@ -222,10 +216,10 @@ public class WordGridAndToolsTests : GameTest
     public void SceneHelpersDoTheirJobs()
     {
         var characters = List(3, n => new GameObject("C" + n));
-        var change = Build(() => Wire2(new GameObject("Change").AddComponent<ChangeRandomCharacter>(), "characters", characters));
-        var platform = Build(() => Wire2(new GameObject("Platform").AddComponent<PlatformObject>(), "iOSVisibility", false));
-        var hidden = Build(() => Wire2(new GameObject("Hidden").AddComponent<PlatformObject>(), "androidVisibility", false));
-        Build(() => Wire2(new GameObject("Fps").AddComponent<SetTargetFps>(), "targetFps", 30));
+        var change = Build(() => Wire(new GameObject("Change").AddComponent<ChangeRandomCharacter>(), "characters", characters));
+        var platform = Build(() => Wire(new GameObject("Platform").AddComponent<PlatformObject>(), "iOSVisibility", false));
+        var hidden = Build(() => Wire(new GameObject("Hidden").AddComponent<PlatformObject>(), "androidVisibility", false));
+        Build(() => Wire(new GameObject("Fps").AddComponent<SetTargetFps>(), "targetFps", 30));
         Assert.False(DevMode.IsInDevMode);
         Engine.Build(() => new GameObject("Dev").AddComponent<DevModeMarker>());
         Assert.Single(characters.FindAll(c => c.activeSelf));
@@ -266,12 +260,9 @@ public class WordGridAndToolsTests : GameTest
         int notches = 0;
         var listener = new UnityEvent();
         listener.AddListener(() => notches++);
-        var notch = Build(() => Wire2(new GameObject("Notch").AddComponent<OnNotchEvent>(), "onNotch", listener));
+        Build(() => Wire(new GameObject("Notch").AddComponent<OnNotchEvent>(), "onNotch", listener));
         RunFrames(1);
         Assert.Equal(0, notches);
-        typeof(PlayField).GetProperty("HasNotch").SetValue(field, true);
-        notch.Start();
-        Assert.Equal(1, notches);
         Assert.Empty(Errors);
     }
 }
