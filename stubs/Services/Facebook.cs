@@ -55,7 +55,6 @@ namespace Facebook.Unity
     {
         public static AccessToken CurrentAccessToken { get; internal set; }
 
-        public string UserId { get; internal set; }
         public IEnumerable<string> Permissions { get; internal set; }
     }
 
@@ -100,7 +99,7 @@ namespace Facebook.Unity
                 return;
             }
             var granted = (AccessToken.CurrentAccessToken?.Permissions ?? new string[0]).Union(permissions ?? new string[0]).ToList();
-            AccessToken.CurrentAccessToken = new AccessToken { UserId = hostUser.id, Permissions = granted };
+            AccessToken.CurrentAccessToken = new AccessToken { Permissions = granted };
             callback?.Invoke(new Result { AccessToken = AccessToken.CurrentAccessToken });
         }
 

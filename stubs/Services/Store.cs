@@ -83,7 +83,7 @@ namespace FMod
 
         public void AddProduct(string productId, decimal price, string currency)
         {
-            catalogue[productId] = new Product(productId, new ProductMetadata(price, currency));
+            catalogue[productId] = new Product(new ProductMetadata(price, currency));
         }
 
         public Product GetProduct(string productId) => catalogue[productId];

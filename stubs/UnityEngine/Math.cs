@@ -214,7 +214,6 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static int Min(int a, int b) => Math.Min(a, b);
         public static float Min(float a, float b) => Math.Min(a, b);
-        public static float Max(float a, float b) => Math.Max(a, b);
 
         /// <summary>1 for zero and positive values, as Unity's.</summary>
         public static float Sign(float f) => f >= 0 ? 1 : -1;

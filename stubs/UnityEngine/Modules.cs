@@ -135,11 +135,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult
-    {
-        Ok,
-    }
-
     /// <summary>The analytics service: keeps every event it is given, in order, and logs it.</summary>
     public static class Analytics
     {
@@ -148,12 +143,11 @@ namespace UnityEngine.Analytics
         /// <summary>The screen now shown, by screen class.</summary>
         public static Dictionary<string, string> screens { get; private set; } = new Dictionary<string, string>();
 
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             var parameters = new Dictionary<string, object>(eventData ?? new Dictionary<string, object>());
             events.Add((customEventName, parameters));
             Debug.Log("Analytics: " + customEventName + " " + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value)));
-            return AnalyticsResult.Ok;
         }
 
         /// <summary>A null screen name clears the class's screen.</summary>
@@ -183,13 +177,8 @@ namespace UnityEngine.Purchasing
 
     public class Product
     {
-        public Product(string id, ProductMetadata metadata)
-        {
-            this.id = id;
-            this.metadata = metadata;
-        }
+        public Product(ProductMetadata metadata) { this.metadata = metadata; }
 
-        public string id { get; }
         public ProductMetadata metadata { get; }
     }
 }

@@ -48,7 +48,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -94,7 +93,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5;
-        public RenderTexture targetTexture { get; set; }
         public int renderCount { get; private set; }
 
         public static Camera main => Engine.Find<Camera>();
@@ -113,8 +111,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error,
-        Assert,
-        Warning,
         Log,
         Exception,
     }
@@ -123,7 +119,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Write(LogType.Log, message?.ToString());
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
-        public static void LogWarning(object message) => Write(LogType.Warning, message?.ToString());
         public static void LogError(object message) => Write(LogType.Error, message?.ToString());
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.ToString());
 
