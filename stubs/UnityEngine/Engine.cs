@@ -64,7 +64,9 @@ namespace UnityEngine
             // What was destroyed between frames goes before the frame starts, as at the end of the frame it came in.
             DestroyQueued();
             Time.Advance(deltaTime);
-            foreach (MonoBehaviour behaviour in Snapshot())
+            // Behaviours made during this frame start in the next one, so one ordered list serves the whole frame.
+            var frameBehaviours = behaviours.OrderBy(ExecutionOrder).ToList();
+            foreach (MonoBehaviour behaviour in frameBehaviours)
             {
                 if (behaviour.isActiveAndEnabled && !behaviour.started)
                 {
@@ -73,7 +75,7 @@ namespace UnityEngine
                         behaviour.StartCoroutine(routine);
                 }
             }
-            foreach (MonoBehaviour behaviour in Snapshot())
+            foreach (MonoBehaviour behaviour in frameBehaviours)
             {
                 if (behaviour.isActiveAndEnabled && behaviour.started)
                     SendMessage(behaviour, "Update");
@@ -83,7 +85,7 @@ namespace UnityEngine
                 if (!coroutine.done && coroutine.ready())
                     Step(coroutine);
             }
-            foreach (MonoBehaviour behaviour in Snapshot())
+            foreach (MonoBehaviour behaviour in frameBehaviours)
             {
                 if (behaviour.isActiveAndEnabled && behaviour.started)
                     SendMessage(behaviour, "LateUpdate");
@@ -112,7 +114,7 @@ namespace UnityEngine
 
         public static void SendApplicationFocus(bool focus)
         {
-            foreach (MonoBehaviour behaviour in Snapshot().Where(b => b.isActiveAndEnabled))
+            foreach (MonoBehaviour behaviour in behaviours.OrderBy(ExecutionOrder).Where(b => b.isActiveAndEnabled).ToList())
                 SendMessage(behaviour, "OnApplicationFocus", focus);
         }
 
@@ -206,13 +208,12 @@ namespace UnityEngine
                 return;
             if (obj is GameObject go)
             {
-                foreach (MonoBehaviour behaviour in ActiveBehaviours(go))
-                {
-                    StopCoroutines(behaviour);
-                    if (behaviour.awoken && behaviour.enabled)
-                        SendMessage(behaviour, "OnDisable");
-                }
-                foreach (GameObject part in Descendants(go).Reverse().ToList())
+                // A destroyed object counts as inactive, so its behaviours get what deactivation sends.
+                var before = ActiveBehaviours(go);
+                var parts = Descendants(go).Reverse().ToList();
+                go.destroyed = true;
+                ActiveStateChanged(go, before);
+                foreach (GameObject part in parts)
                 {
                     foreach (Component component in part.components)
                         Forget(component);
@@ -311,8 +312,6 @@ namespace UnityEngine
                     return () => Time.frameCount > frame;
             }
         }
-
-        private static List<MonoBehaviour> Snapshot() => behaviours.OrderBy(ExecutionOrder).ToList();
 
         private static int ExecutionOrder(MonoBehaviour behaviour)
         {
