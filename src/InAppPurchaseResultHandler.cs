@@ -22,6 +22,7 @@ public class InAppPurchaseResultHandler : MonoBehaviour
         if (productId == Purchaser.LastInitiatedProductId)
         {
             MyAnalytics.LogPurchase(productId);
+            RemoveAds();
         }
     }
 

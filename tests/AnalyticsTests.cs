@@ -59,17 +59,26 @@ public class AnalyticsTests : GameTest
         AddMyAnalytics();
         if (remoteCutRate.HasValue)
             RemoteSettings.Receive(new Dictionary<string, float> { { "IAPRevenueCutRate", remoteCutRate.Value } });
-        new GameObject("IAP").AddComponent<InAppPurchaseResultHandler>();
+        int removed = 0;
+        var onRemoveAds = new UnityEngine.Events.UnityEvent();
+        onRemoveAds.AddListener(() => removed++);
+        Wire(new GameObject("IAP").AddComponent<InAppPurchaseResultHandler>(), "onRemoveAds", onRemoveAds);
+        BannerAds.Show(BannerAdsPosition.Bottom);
         Purchaser.Instance.AddProduct("remove_ads", 4.99m, "USD");
         Purchaser.Instance.AddProduct("coins", 0.99m, "EUR");
         Purchaser.Instance.BuyProductID("remove_ads");
         Purchaser.Instance.CompletePurchase("coins");
         Purchaser.Instance.CompletePurchase(null);
+        Assert.True(AdmobInterstitialController.EnableAds && BannerAds.IsShowing);
+        Assert.Equal(0, removed);
         Purchaser.Instance.CompletePurchase("remove_ads");
         var purchase = Assert.Single(Logged("fb_mobile_purchase"));
         Assert.Equal(revenue, (float)purchase["value"], 3);
         Assert.Equal("USD", purchase["fb_currency"]);
         Assert.Equal("remove_ads", purchase["fb_content_id"]);
+        Assert.False(AdmobInterstitialController.EnableAds);
+        Assert.False(BannerAds.IsShowing);
+        Assert.Equal(1, removed);
     }
 
     [Fact]
@@ -122,5 +131,12 @@ public class AnalyticsTests : GameTest
         FMod.Analytics.LogEvent("Late");
         Assert.Equal(new[] { "Early", "Late" }, FB.appEvents.Select(e => e.name));
         Assert.Equal(2f, FB.appEvents[0].value);
+
+        Restart();
+        Build(() => new GameObject("Facebook").AddComponent<FacebookService>().gameObject.AddComponent<FacebookInit>());
+        FMod.Analytics.LogEvent("First");
+        FMod.Analytics.LogEvent("Second");
+        Assert.Equal(new[] { "First", "Second" }, FB.appEvents.Select(e => e.name));
+        Assert.Equal(new[] { "First", "Second" }, Service.events.Select(e => e.name));
     }
 }

@@ -5,7 +5,7 @@ namespace FMod
 {
     /// <summary>
     /// Hands every event to the analytics service and to Facebook's app events. Facebook's are kept
-    /// until FlushFacebookCache, once its SDK is initialized, and go at once after that.
+    /// until its SDK is initialized, whoever started it, and go in their order after that.
     /// </summary>
     public static class Analytics
     {
@@ -84,10 +84,9 @@ namespace FMod
                 serviceParameters[ValueParameter] = value.Value;
             UnityEngine.Analytics.Analytics.CustomEvent(name, serviceParameters);
 
-            if (facebookReady)
-                FB.LogAppEvent(name, value, parameters);
-            else
-                facebookCache.Add(new CachedEvent { name = name, value = value, parameters = parameters });
+            facebookCache.Add(new CachedEvent { name = name, value = value, parameters = parameters });
+            if (facebookReady || FB.IsInitialized)
+                FlushFacebookCache();
         }
     }
 }
