@@ -25,8 +25,6 @@ namespace FMod
 
         private static List<CachedEvent> facebookCache = new List<CachedEvent>();
 
-        private static bool facebookReady;
-
         public static void LogEvent(string name)
         {
             Send(name, null, new Dictionary<string, object>());
@@ -69,7 +67,6 @@ namespace FMod
 
         public static void FlushFacebookCache()
         {
-            facebookReady = true;
             foreach (CachedEvent cached in facebookCache)
             {
                 FB.LogAppEvent(cached.name, cached.value, cached.parameters);
@@ -85,7 +82,7 @@ namespace FMod
             UnityEngine.Analytics.Analytics.CustomEvent(name, serviceParameters);
 
             facebookCache.Add(new CachedEvent { name = name, value = value, parameters = parameters });
-            if (facebookReady || FB.IsInitialized)
+            if (FB.IsInitialized)
                 FlushFacebookCache();
         }
     }
