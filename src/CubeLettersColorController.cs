@@ -16,6 +16,13 @@ public class CubeLettersColorController : MonoBehaviour
         PuzzleInitializer.OnSetLetters += PuzzleInitializer_OnSetLetters;
     }
 
+    public void OnDestroy()
+    {
+        GameController.OnStartNewGame -= GameController_OnStartNewGame;
+        GameController.OnEndGame -= GameController_OnEndGame;
+        PuzzleInitializer.OnSetLetters -= PuzzleInitializer_OnSetLetters;
+    }
+
     /// <summary>
     /// While GamesCreated is 1 or less, the colouring done in Start stays. Later games are
     /// recoloured when new letters are set.

@@ -136,9 +136,9 @@ public class CubeLettersGrid : MonoBehaviour
 
         screenCenter = new Vector2(Screen.width / 2f, Screen.height / 2f);
 
-        // Turns gridWorldPosY into pixels with Screen.height / orthographicSize. Positive values
+        // Turns gridWorldPosY into pixels; the view is twice orthographicSize high. Positive values
         // lift the grid.
-        gridScreenPosY = Screen.height / Entry.Instance.orthogonalCamera.orthographicSize * gridWorldPosY;
+        gridScreenPosY = Screen.height / (2f * Entry.Instance.orthogonalCamera.orthographicSize) * gridWorldPosY;
 
         gridTopLeft = screenCenter;
         gridTopLeft.x += -GridWidth / 2f;

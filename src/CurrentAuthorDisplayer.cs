@@ -9,9 +9,12 @@ public class CurrentAuthorDisplayer : MonoBehaviour
     public void Awake()
     {
         UpdateAuthor();
-        // Subscribes to a static event without unsubscribing, so the handler stays attached after
-        // this object is destroyed.
         GameController.OnCurrentGameSettingChanged += GameController_OnCurrentGameSettingChanged;
+    }
+
+    public void OnDestroy()
+    {
+        GameController.OnCurrentGameSettingChanged -= GameController_OnCurrentGameSettingChanged;
     }
 
     private void GameController_OnCurrentGameSettingChanged()

@@ -33,6 +33,8 @@ public class Entry : MonoBehaviour
     public LifeTimeMusic LifeTimeMusic { get => LifeTimeMusic.Instance; }
     public TimeSpan LastOfflineTimeSpan { get; private set; }
 
+    private bool focusLost;
+
     public void Awake()
     {
         GeneralPool = new GeneralPool();
@@ -75,8 +77,10 @@ public class Entry : MonoBehaviour
 
     public void OnApplicationFocus(bool focus)
     {
-        if (focus)
+        // Only a focus regained after a loss counts; the one at launch keeps the span from Awake.
+        if (focus && focusLost)
             CalculateLastOfflineTime();
+        focusLost = !focus;
     }
 
     private void CalculateLastOfflineTime()

@@ -21,11 +21,18 @@ public class GameControllerEvents : MonoBehaviour
         if (Entry.Instance.gameController.CurrentState == GameState.Playing)
         {
             onStartNewGame?.Dispatch();
-            onStartFirstGame?.Dispatch();
+            if (GameController.GamesCreated == 1)
+                onStartFirstGame?.Dispatch();
         }
 
         GameController.OnEndGame += GameController_OnEndGameResult;
         GameController.OnStartNewGame += GameController_OnStartNewGame;
+    }
+
+    public void OnDestroy()
+    {
+        GameController.OnEndGame -= GameController_OnEndGameResult;
+        GameController.OnStartNewGame -= GameController_OnStartNewGame;
     }
 
     private void GameController_OnStartNewGame(GameState lastState)

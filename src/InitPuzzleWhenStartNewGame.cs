@@ -20,6 +20,11 @@ public class InitPuzzleWhenStartNewGame : MonoBehaviour
         GameController.OnStartNewGame += GameController_OnStartNewGame;
     }
 
+    public void OnDestroy()
+    {
+        GameController.OnStartNewGame -= GameController_OnStartNewGame;
+    }
+
     private void SetRandomRotationToPuzzleCenter()
     {
         // Each axis draws between min and max and is scaled by MathG.RandomSign.

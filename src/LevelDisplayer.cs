@@ -21,8 +21,12 @@ public class LevelDisplayer : MonoBehaviour
     {
         gameController = Entry.Instance.gameController;
         UpdateText();
-        // A static event subscription that is never removed.
         GameController.OnStartNewGame += GameController_OnStartNewGame;
+    }
+
+    public void OnDestroy()
+    {
+        GameController.OnStartNewGame -= GameController_OnStartNewGame;
     }
 
     private void GameController_OnStartNewGame(GameState lastState)

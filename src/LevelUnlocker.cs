@@ -7,6 +7,11 @@ public class LevelUnlocker : MonoBehaviour
         GameController.OnEndGame += GameController_OnEndGame;
     }
 
+    public void OnDestroy()
+    {
+        GameController.OnEndGame -= GameController_OnEndGame;
+    }
+
     private void GameController_OnEndGame()
     {
         // Advances only while below the last level index. With 20 levels it stops at 19, and

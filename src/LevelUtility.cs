@@ -163,7 +163,9 @@ public static class LevelUtility
             }
             else
             {
-                wordLines.Add(wordLine);
+                // A first word too long to join leaves no empty line before it.
+                if (wordLine.Length > 0)
+                    wordLines.Add(wordLine);
                 wordLine = textSlice;
             }
 

@@ -19,6 +19,11 @@ public class LocalNotificationsScheduler : MonoBehaviour
         LocalNotificationsManager.Instance.OnRequestNotification += Instance_OnRequestNotification;
     }
 
+    public void OnDestroy()
+    {
+        LocalNotificationsManager.Instance.OnRequestNotification -= Instance_OnRequestNotification;
+    }
+
     /// <summary>
     /// Runs when the app loses focus; adds nothing when no far-enough level has a sentence.
     /// </summary>

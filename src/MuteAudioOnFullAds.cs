@@ -12,22 +12,25 @@ public class MuteAudioOnFullAds : MonoBehaviour
     private float savedMusicVolumeScale = 1;
     private float savedSfxVolumeScale = 1;
 
+    private System.Action<bool> rewardedAdsClosed;
+    private System.Action rewardedAdsShown;
+
 
     public void Awake()
     {
-        InterstitialAds.OnShowAds += () => OnShowAds();
-        InterstitialAds.OnClosedAds += () => OnClosedAds();
+        InterstitialAds.OnShowAds += OnShowAds;
+        InterstitialAds.OnClosedAds += OnClosedAds;
 
         // Rewarded ads with id AdCoinRewarded leave the audio alone. Every other full-screen ad
         // mutes it and restores it afterwards.
-        RewardedAds.OnClosedAds += (bool rs) =>
+        RewardedAds.OnClosedAds += rewardedAdsClosed = (bool rs) =>
         {
             if (RewardedAds.LastActiveAds.AdId != "AdCoinRewarded")
             {
                 OnClosedAds();
             }
         };
-        RewardedAds.OnShowAds += () =>
+        RewardedAds.OnShowAds += rewardedAdsShown = () =>
         {
             if (RewardedAds.LastActiveAds.AdId != "AdCoinRewarded")
             {
@@ -38,6 +41,14 @@ public class MuteAudioOnFullAds : MonoBehaviour
         // Starting values, overwritten on every show.
         savedMusicVolumeScale = SL.SoundManager.MusicVolumeScale;
         savedSfxVolumeScale = SL.SoundManager.EffectVolumeScale;
+    }
+
+    public void OnDestroy()
+    {
+        InterstitialAds.OnShowAds -= OnShowAds;
+        InterstitialAds.OnClosedAds -= OnClosedAds;
+        RewardedAds.OnClosedAds -= rewardedAdsClosed;
+        RewardedAds.OnShowAds -= rewardedAdsShown;
     }
 
     private void OnClosedAds()

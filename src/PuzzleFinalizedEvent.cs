@@ -14,6 +14,11 @@ public class PuzzleFinalizedEvent : MonoBehaviour
         PuzzleFinalizer.OnFinalized += PuzzleFinalizer_OnFinalized;
     }
 
+    public void OnDestroy()
+    {
+        PuzzleFinalizer.OnFinalized -= PuzzleFinalizer_OnFinalized;
+    }
+
     /// <summary>
     /// Forwards the static finalize event to the dispatcher, if one is assigned.
     /// </summary>

@@ -14,6 +14,11 @@ public class PuzzleFinalizer : MonoBehaviour
         GameController.OnEndGame += GameController_OnEndGame;
     }
 
+    public void OnDestroy()
+    {
+        GameController.OnEndGame -= GameController_OnEndGame;
+    }
+
     private void GameController_OnEndGame()
     {
         Entry.Instance.puzzleCenterTransform.rotation = Quaternion.Euler(0, 0, 0);

@@ -102,8 +102,7 @@ public class PuzzleInitializer : MonoBehaviour
 
     private void ScrambleCubeLettersTransform()
     {
-        // Loops a fixed 10 by 10 cells, so the grid size must be at least 10 or indexing throws.
-        int count = 10;
+        int count = cubeLettersGrid.GridSize;
 
         for (int row = 0; row < count; row++)
         {

@@ -34,6 +34,11 @@ public class PuzzleTracker : MonoBehaviour
         GameController.OnStartNewGame += GameController_OnStartNewGame;
     }
 
+    public void OnDestroy()
+    {
+        GameController.OnStartNewGame -= GameController_OnStartNewGame;
+    }
+
     private void GameController_OnStartNewGame(GameState lastState)
     {
         StartTracking();

@@ -12,15 +12,24 @@ public class ShowingFullAdsTracker : MonoBehaviour
 
     public bool IsShowingFullAds { get; private set; }
 
+    private Action<bool> rewardedAdsClosed;
 
     private void Awake()
     {
-        FMod.RewardedAds.OnShowAds += () => OnShow();
+        FMod.RewardedAds.OnShowAds += OnShow;
         // Whether the rewarded ad was completed does not matter here.
-        FMod.RewardedAds.OnClosedAds += (bool isCompleted) => OnClose();
+        FMod.RewardedAds.OnClosedAds += rewardedAdsClosed = (bool isCompleted) => OnClose();
 
-        FMod.InterstitialAds.OnShowAds += () => OnShow();
-        FMod.InterstitialAds.OnClosedAds += () => OnClose();
+        FMod.InterstitialAds.OnShowAds += OnShow;
+        FMod.InterstitialAds.OnClosedAds += OnClose;
+    }
+
+    public void OnDestroy()
+    {
+        FMod.RewardedAds.OnShowAds -= OnShow;
+        FMod.RewardedAds.OnClosedAds -= rewardedAdsClosed;
+        FMod.InterstitialAds.OnShowAds -= OnShow;
+        FMod.InterstitialAds.OnClosedAds -= OnClose;
     }
 
     /// <summary>

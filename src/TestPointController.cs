@@ -143,9 +143,10 @@ public class TestPointController : MonoBehaviour
     {
         var deltaWorldPos = currentPoint - lastPoint;
 
-        // Velocity in world units per second. A frame with a zero deltaTime would give an infinite
-        // or NaN value.
-        currentVelocity = deltaWorldPos / Time.deltaTime;
+        // Velocity in world units per second. A frame with a zero deltaTime (time stopped) keeps the
+        // last velocity, as dividing by it would give an infinite or NaN value.
+        if (Time.deltaTime > 0)
+            currentVelocity = deltaWorldPos / Time.deltaTime;
 
         TranslateTestPoint(deltaWorldPos);
     }

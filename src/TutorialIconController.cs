@@ -14,6 +14,12 @@ public class TutorialIconController : MonoBehaviour
         GameController.OnEndGame += GameController_OnEndGame;
     }
 
+    public void OnDestroy()
+    {
+        GameController.OnStartNewGame -= GameController_OnStartNewGame;
+        GameController.OnEndGame -= GameController_OnEndGame;
+    }
+
     private void GameController_OnStartNewGame(GameState lastState)
     {
     }

@@ -107,6 +107,9 @@ public class AnalyticsTests : GameTest
         var setter = Build(() => Wire(new GameObject("Menu").AddComponent<AnalyticsScreenSetter>(), "screenName", "Menu"));
         Assert.Equal("Menu", Service.screens["AppRoot"]);
         setter.enabled = false;
+        Assert.Equal("Menu", Service.screens["AppRoot"]);
+        Wire(setter, "clearScreenOnDisable", true).enabled = true;
+        setter.enabled = false;
         Assert.False(Service.screens.ContainsKey("AppRoot"));
     }
 

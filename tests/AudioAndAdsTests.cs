@@ -132,6 +132,15 @@ public class AudioAndAdsTests : GameTest
         Assert.InRange(tracker.LastTimeCloseFullAds, before, DateTime.Now);
         Assert.Equal(0.6f, SoundManager.MusicVolume);
         Assert.Equal(0.4f, SoundManager.EffectVolume);
+
+        // The scene loads again: the new muter alone answers the next ad.
+        UnityEngine.Object.DestroyImmediate(go);
+        new GameObject("Ads").AddComponent<MuteAudioOnFullAds>();
+        show();
+        close();
+        Assert.Equal(0.6f, SoundManager.MusicVolume);
+        Assert.Equal(0.4f, SoundManager.EffectVolume);
+        Assert.Empty(HandlersOfDestroyedObjects());
     }
 
     [Fact]

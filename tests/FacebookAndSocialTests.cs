@@ -74,6 +74,13 @@ public class FacebookAndSocialTests : GameTest
         Assert.True(ran);
         Assert.False(service.IsLoggedIn);
         Assert.Equal(0, loggedIn);
+
+        // Signed in by the SDK itself with no name cached: the action waits for the player's name.
+        FB.HostCancelsLogin(false);
+        FB.LogInWithReadPermissions(null, null);
+        string name = null;
+        service.DoActionAfterLogin(() => name = service.PlayerName);
+        Assert.Equal("Ann", name);
     }
 
     [Fact]

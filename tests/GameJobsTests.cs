@@ -101,6 +101,15 @@ public class GameJobsTests : GameTest
         RunFrames(5);
         Assert.Equal(stopped, Center.eulerAngles);
 
+        // A drag step in a frame where time stands still, then a release, leaves the turn a number.
+        Input.SetTouches(new Touch { position = new Vector2(500, 900), phase = TouchPhase.Began });
+        RunFrames(1);
+        Input.SetTouches(new Touch { position = new Vector2(540, 900), phase = TouchPhase.Moved });
+        Engine.RunFrame(0);
+        Input.SetTouches(new Touch { position = new Vector2(540, 900), phase = TouchPhase.Ended });
+        RunFrames(5);
+        Assert.False(float.IsNaN(Center.eulerAngles.y));
+
         CubeLetter cube = Entry.Instance.puzzleInitializer.GetCubeLetter(4, 4);
         Assert.Equal(Quaternion.Euler(Center.eulerAngles.z, 0, 0).eulerAngles, cube.transform.localRotation.eulerAngles);
     }
@@ -128,6 +137,23 @@ public class GameJobsTests : GameTest
         AssertGridShows(Entry.Instance.levelsSetting.GetGameSetting(1).message);
         AssertWordsColoured();
         Assert.Equal("Level 2", Scenes.LevelText.text);
+    }
+
+    [Fact]
+    public void AfterTheMainSceneLoadsAgainASolvedGameOpensOneLevel()
+    {
+        StartSavedLevel();
+        Engine.LoadScene(Scenes.MainScene);
+        Engine.Find<GameStarter>().StartCurrentLevel();
+        RunFrames(30);
+
+        Center.rotation = Quaternion.identity;
+        RunFrames(20);
+
+        Assert.Equal(new[] { "StartNewGame", "EndGame", "Finalized" }, Scenes.FiredEvents);
+        Assert.Equal(1, Entry.Instance.playerDataObject.Data.CurrentLevel);
+        Assert.Empty(HandlersOfDestroyedObjects());
+        Assert.Empty(Errors);
     }
 
     [Fact]
@@ -191,14 +217,18 @@ public class GameJobsTests : GameTest
         Assert.True(installed > 0);
         Assert.Equal(0, Entry.Instance.LastOfflineTimeSpan.Ticks);
         data.LastTimeSaved = System.DateTime.Now.AddHours(-2).Ticks;
+        Engine.SendApplicationFocus(false);
         Engine.SendApplicationFocus(true);
         Assert.InRange(Entry.Instance.LastOfflineTimeSpan.TotalHours, 1.99, 2.01);
+        data.LastTimeSaved = System.DateTime.Now.AddHours(-3).Ticks;
         data.CurrentLevel = 2;
         Entry.Instance.playerDataObject.SaveData();
 
         Restart();
         StartSavedLevel();
+        Engine.SendApplicationFocus(true); // the focus the player gives at launch
 
+        Assert.InRange(Entry.Instance.LastOfflineTimeSpan.TotalHours, 2.99, 3.01);
         Assert.Equal(installed, Entry.Instance.playerDataObject.Data.InstallTime);
         Assert.Equal(("Level 3", "Ada Quill"), (Scenes.LevelText.text, Scenes.AuthorText.text));
     }

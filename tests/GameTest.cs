@@ -113,6 +113,19 @@ public abstract class GameTest : IDisposable
 
     protected static void RunFrames(int count) => Engine.RunFrames(count, Frame);
 
+    /// <summary>The handlers on the static events whose objects are destroyed.</summary>
+    protected static IEnumerable<string> HandlersOfDestroyedObjects()
+    {
+        return new[] { typeof(Entry), typeof(Engine) }
+            .SelectMany(t => t.Assembly.GetTypes())
+            .Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType))
+            .SelectMany(f => ((Delegate)f.GetValue(null))?.GetInvocationList() ?? new Delegate[0])
+            .Where(d => d.Target is UnityEngine.Object o && !o)
+            .Select(d => d.Method.DeclaringType.Name + "." + d.Method.Name);
+    }
+
     public virtual void Dispose()
     {
         if (Directory.Exists(Application.persistentDataPath))

@@ -109,6 +109,15 @@ public class ShareAndNotifyTests : GameTest
         Assert.Empty(AndroidNotificationCenter.Scheduled);
         Engine.SendApplicationFocus(false);
         Assert.Single(AndroidNotificationCenter.Scheduled);
+
+        // The scene loads again with a new scheduler while the manager lives on.
+        var scheduler = Engine.Find<LocalNotificationsScheduler>();
+        Object.Instantiate(scheduler);
+        Object.DestroyImmediate(scheduler.gameObject);
+        RunFrames(1);
+        Engine.SendApplicationFocus(true);
+        Engine.SendApplicationFocus(false);
+        Assert.Single(AndroidNotificationCenter.Scheduled);
         Assert.Empty(Errors);
     }
 

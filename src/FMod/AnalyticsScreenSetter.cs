@@ -18,11 +18,13 @@ namespace FMod
         }
 
         /// <summary>
-        /// Clears by screen class, so it applies whatever screen currently uses that class.
+        /// Clears by screen class when clearScreenOnDisable is set, so it applies whatever screen
+        /// currently uses that class.
         /// </summary>
         public void OnDisable()
         {
-            Analytics.ClearScreen(screenClass);
+            if (clearScreenOnDisable)
+                Analytics.ClearScreen(screenClass);
         }
     }
 }

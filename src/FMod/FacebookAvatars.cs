@@ -34,6 +34,8 @@ namespace FMod
 
         private RawImage rawImage;
 
+        private string requestedUserId;
+
         /// <summary>
         /// Static, so the cache is shared by every instance and survives scene loads. Textures stay
         /// cached for the life of the process.
@@ -46,6 +48,7 @@ namespace FMod
         /// </summary>
         public void SetUserId(string id)
         {
+            requestedUserId = id;
             Texture2D img;
             if (cachedTextures.TryGetValue(id, out img))
             {
@@ -83,7 +86,7 @@ namespace FMod
         /// </param>
         private Collections.IEnumerator LoadImageFromUrl(string url, string id)
         {
-            var www = new WWW(url);
+            using var www = new WWW(url);
             yield return www;
 
             if (www.error == null || www.error == "")
@@ -96,7 +99,9 @@ namespace FMod
                 {
                     www.LoadImageIntoTexture(img);
 
-                    RawImage.texture = img;
+                    // Shown only while this id is still the one last asked for.
+                    if (id == requestedUserId)
+                        RawImage.texture = img;
 
                     // Cached only after a successful load, so a failed download is retried on the
                     // next SetUserId.

@@ -27,13 +27,13 @@ namespace FMod
         public string PlayerName
         {
             get { return playerName; }
-            // Also refreshes the URL-escaped copy and marks the name as known.
+            // Also refreshes the URL-escaped copy and marks whether the name is known.
             private set
             {
                 playerName = value;
                 PlayerNameEncoded = WWW.EscapeURL(value);
 
-                hasName = true;
+                hasName = value != null;
             }
         }
 
@@ -283,7 +283,7 @@ namespace FMod
 
         private Collections.IEnumerator LoadPlayerAvatarFromUrl(string url, string id)
         {
-            var www = new WWW(url);
+            using var www = new WWW(url);
             yield return www;
 
             if (www.error == null || www.error == "")

@@ -188,7 +188,7 @@ namespace UnityEngine
     }
 
     /// <summary>Loads file:// URLs and http(s) URLs on this machine; anything else ends with an error.</summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private readonly Task<byte[]> download;
 
@@ -218,6 +218,11 @@ namespace UnityEngine
         {
             if (!texture.LoadImage(bytes))
                 throw new InvalidOperationException("The data at " + url + " is not a PNG image");
+        }
+
+        /// <summary>Unity frees the request's native memory here; this one holds none.</summary>
+        public void Dispose()
+        {
         }
 
         public static string EscapeURL(string s) => HttpUtility.UrlEncode(s, Encoding.UTF8);

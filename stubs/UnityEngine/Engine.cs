@@ -2,7 +2,7 @@
 // scene builders, builds objects, sends focus and runs frames through this class. It calls the scripts'
 // messages as Unity does: Awake when an object is first active (after the scene has set its fields),
 // OnEnable/OnDisable, Start before the first Update, Update, coroutines, LateUpdate, then end-of-frame
-// destruction and scene activation.
+// destruction (OnDestroy to each behaviour that woke) and scene activation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -240,6 +240,8 @@ namespace UnityEngine
             if (component is MonoBehaviour behaviour)
             {
                 StopCoroutines(behaviour);
+                if (behaviour.awoken)
+                    SendMessage(behaviour, "OnDestroy");
                 behaviours.Remove(behaviour);
                 pending.Remove(behaviour);
             }
