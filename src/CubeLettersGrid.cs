@@ -28,7 +28,7 @@ public class CubeLettersGrid : MonoBehaviour
 
     private bool inited = false;
 
-    public int GridSize => 10;
+    public int GridSize => GameConst.GridSize;
 
     private CellLetter[,] cellLetters;
 

@@ -18,7 +18,7 @@ public static class LevelUtility
     /// <summary>
     /// A blank row of the 10-wide grid.
     /// </summary>
-    public static string EmptyLine => Spaces[10];
+    public static string EmptyLine => Spaces[GameConst.GridSize];
 
     static LevelUtility()
     {
@@ -105,12 +105,12 @@ public static class LevelUtility
     public static string GetWordLine(string word)
     {
         int length = word.Length;
-        if (length > 10)
+        if (length > GameConst.GridSize)
             throw new System.Exception("word.Length > GameConst.GridSize");
 
         // Centres a word in 10 columns with the odd space on the left: "CAT" gets 4 spaces left
         // and 3 right.
-        int emptySpace = 10 - length;
+        int emptySpace = GameConst.GridSize - length;
 
         int leftSpaces = emptySpace / 2 + emptySpace % 2;
         int rightSpaces = emptySpace - leftSpaces;
@@ -122,7 +122,7 @@ public static class LevelUtility
         // Centres the lines vertically in 10 rows with the extra row on top: 3 lines give 4 blank
         // rows above and 3 below. More than 10 lines make the padding negative, so no padding rows
         // are added.
-        int emptyLines = 10 - wordLines.Count;
+        int emptyLines = GameConst.GridSize - wordLines.Count;
         int topPadding = emptyLines / 2 + emptyLines % 2;
         int bottomPadding = emptyLines - topPadding;
         string result = "";

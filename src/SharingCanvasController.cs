@@ -39,12 +39,12 @@ public class SharingCanvasController : MonoBehaviour
 
     private void InitSharingLetters()
     {
-        // The grid is fixed at 10 by 10; messages must fit within it.
-        sharingLetters = new SharingLetter[10, 10];
+        // The grid is GridSize by GridSize; messages must fit within it.
+        sharingLetters = new SharingLetter[GameConst.GridSize, GameConst.GridSize];
 
-        for (int col = 0; col < 10; col++)
+        for (int col = 0; col < GameConst.GridSize; col++)
         {
-            for (int row = 0; row < 10; row++)
+            for (int row = 0; row < GameConst.GridSize; row++)
             {
                 SharingLetter sharingLetter;
                 // The template letter is reused as the first cell and cloned for the other 99.
