@@ -129,10 +129,10 @@ public class CubeLettersGrid : MonoBehaviour
     private void InitGridDimension()
     {
         // On 1080×1920: 702 against about 576, so the grid is about 576 px wide.
-        float gr1 = Screen.width * screenWidthRatio;
-        float gr2 = Screen.height * maxScreenHeightRatio;
+        float gridWidthByScreenWidth = Screen.width * screenWidthRatio;
+        float gridWidthByScreenHeight = Screen.height * maxScreenHeightRatio;
 
-        GridWidth = Mathf.Min(gr1, gr2);
+        GridWidth = Mathf.Min(gridWidthByScreenWidth, gridWidthByScreenHeight);
 
         screenCenter = new Vector2(Screen.width / 2f, Screen.height / 2f);
 

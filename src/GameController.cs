@@ -20,14 +20,14 @@ public class GameController : MonoBehaviour
     {
         // The previous state is captured before overwriting so handlers of OnStartNewGame receive
         // what the controller was in, not Playing.
-        var temp = CurrentState;
+        var lastState = CurrentState;
         CurrentState = GameState.Playing;
 
         SetCurrentGameSetting(gameSetting);
         // Counted before the event fires, so a handler seeing GamesCreated == 1 knows this is the
         // first game of the process.
         GamesCreated++;
-        OnStartNewGame?.Invoke(temp);
+        OnStartNewGame?.Invoke(lastState);
     }
 
     private void SetCurrentGameSetting(GameSetting gameSetting)

@@ -19,21 +19,21 @@ public static class QueryUtility
 
         while (index <= length)
         {
-            int num1 = -1;
-            int num2 = -1;
-            // Only the first '=' of a pair separates name from value. num1 points just past it,
-            // and num2 is the position of the '&' that ends the pair.
-            for (int index1 = index; index1 < length; ++index1)
+            int valueStart = -1;
+            int pairEnd = -1;
+            // Only the first '=' of a pair separates name from value. valueStart points just past
+            // it, and pairEnd is the position of the '&' that ends the pair.
+            for (int position = index; position < length; ++position)
             {
-                if (num1 == -1 && query[index1] == '=')
+                if (valueStart == -1 && query[position] == '=')
                 {
-                    num1 = index1 + 1;
+                    valueStart = position + 1;
                 }
                 else
                 {
-                    if (query[index1] == '&')
+                    if (query[position] == '&')
                     {
-                        num2 = index1;
+                        pairEnd = position;
                         break;
                     }
                 }
@@ -46,25 +46,25 @@ public static class QueryUtility
                     ++index;
             }
             string name;
-            if (num1 == -1)
+            if (valueStart == -1)
             {
                 name = null;
-                num1 = index;
+                valueStart = index;
             }
             else
-                name = WWW.UnEscapeURL(query.Substring(index, (num1 - 1) - index), encoding);
+                name = WWW.UnEscapeURL(query.Substring(index, (valueStart - 1) - index), encoding);
             // With no '&' left, this pair runs to the end of the string and ends the loop.
-            if (num2 < 0)
+            if (pairEnd < 0)
             {
                 index = -1;
-                num2 = query.Length;
+                pairEnd = query.Length;
             }
             else
             {
-                index = num2 + 1;
+                index = pairEnd + 1;
             }
-            string str = WWW.UnEscapeURL(query.Substring(num1, num2 - num1), encoding);
-            result.Add(name, str);
+            string value = WWW.UnEscapeURL(query.Substring(valueStart, pairEnd - valueStart), encoding);
+            result.Add(name, value);
             if (index == -1)
                 break;
         }

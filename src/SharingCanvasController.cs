@@ -68,12 +68,12 @@ public class SharingCanvasController : MonoBehaviour
 
     private void SetLetter(int col, int row, char c, int wordId)
     {
-        var switchLetter = sharingLetters[col, row];
+        var sharingLetter = sharingLetters[col, row];
         // Copies the colour from the matching cube letter so the shared picture matches the play
         // field.
         var color = Entry.Instance.puzzleInitializer.GetCubeLetter(col, row).FrontColor;
-        switchLetter.SetLetter(c);
-        switchLetter.SetColor(color);
+        sharingLetter.SetLetter(c);
+        sharingLetter.SetColor(color);
     }
 
     private void HideLetter(int col, int row)

@@ -126,9 +126,9 @@ namespace FMod
         /// Unity's int Range excludes the max, e.g. (0, 3) gives 0, 1 or 2. When min equals max it
         /// returns min.
         /// </summary>
-        public static implicit operator int(RandomInt randomFloat)
+        public static implicit operator int(RandomInt randomInt)
         {
-            return Random.Range(randomFloat.MinValue, randomFloat.MaxValue);
+            return Random.Range(randomInt.MinValue, randomInt.MaxValue);
         }
     }
 }
