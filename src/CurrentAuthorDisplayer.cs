@@ -26,6 +26,6 @@ public class CurrentAuthorDisplayer : MonoBehaviour
     {
         string author = Entry.Instance.gameController.CurrentGameSetting.author;
         // Null or whitespace-only authors show as blank.
-        text.text = string.IsNullOrWhiteSpace(author) ? "" : author.ToString();
+        text.text = string.IsNullOrWhiteSpace(author) ? "" : author;
     }
 }

@@ -1,7 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using System;using UnityEngine;
-using UnityEngine.Purchasing;using Object = UnityEngine.Object;
+using System;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Object = UnityEngine.Object;
 
 public class MyAnalytics : MonoBehaviour
 {
@@ -103,7 +105,7 @@ public class MyAnalytics : MonoBehaviour
         // Logged once, on the first LateUpdate, as seconds since startup.
         if (!loggedLoadingTime)
         {
-        FMod.Analytics.LogEvent("LoadingTime", Time.realtimeSinceStartup);
+            FMod.Analytics.LogEvent("LoadingTime", Time.realtimeSinceStartup);
             loggedLoadingTime = true;
         }
 
@@ -122,7 +124,7 @@ public class MyAnalytics : MonoBehaviour
         // Day 0 sessions are not reported as retention.
         if (retentionDay >= 1)
         {
-        FMod.Analytics.LogEvent("Retention",1,parameters);
+            FMod.Analytics.LogEvent("Retention",1,parameters);
         }
     }
 
@@ -146,7 +148,7 @@ public class MyAnalytics : MonoBehaviour
             {
                 {"order",touchesCount}
             };
-        FMod.Analytics.LogEvent("Touch", 1, parameters);
+            FMod.Analytics.LogEvent("Touch", 1, parameters);
             // At most one touch is counted per frame, even with several fingers landing together.
             break;
         }

@@ -149,15 +149,7 @@ public class PuzzleInitializer : MonoBehaviour
 
     private void SetLetter(int col, int row, char c, int wordId)
     {
-        CubeLetter cubeLetter = null;
-        try
-        {
-            cubeLetter = CubeLetters[col, row];
-        }
-        catch (Exception)
-        {
-            throw;
-        }
+        CubeLetter cubeLetter = CubeLetters[col, row];
 
         cubeLetter.gameObject.SetActiveExtend(true);
 

@@ -48,7 +48,7 @@ public class SharingCanvasController : MonoBehaviour
             {
                 SharingLetter sharingLetter;
                 // The template letter is reused as the first cell and cloned for the other 99.
-                if ((col == 0 && row == 0))
+                if (col == 0 && row == 0)
                 {
                     sharingLetter = firstSharingLetter;
                 }

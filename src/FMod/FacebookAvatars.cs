@@ -1,7 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Collections = System.Collections;
+using System.Collections;
+using System.Collections.Generic;
 using Facebook.Unity;
 
 namespace FMod
@@ -40,7 +41,7 @@ namespace FMod
         /// Static, so the cache is shared by every instance and survives scene loads. Textures stay
         /// cached for the life of the process.
         /// </summary>
-        private static Collections.Generic.Dictionary<string, Texture2D> cachedTextures = new Collections.Generic.Dictionary<string, Texture2D>();
+        private static Dictionary<string, Texture2D> cachedTextures = new Dictionary<string, Texture2D>();
 
         /// <summary>
         /// A cache hit is applied at once with no request. Otherwise the default texture shows
@@ -84,7 +85,7 @@ namespace FMod
         /// <param name="url">
         /// Image URL.
         /// </param>
-        private Collections.IEnumerator LoadImageFromUrl(string url, string id)
+        private IEnumerator LoadImageFromUrl(string url, string id)
         {
             using var www = new WWW(url);
             yield return www;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Facebook.Unity;
 using System;
-using Collections = System.Collections;
+using System.Collections;
 using System.Linq;
 
 namespace FMod
@@ -281,7 +281,7 @@ namespace FMod
             });
         }
 
-        private Collections.IEnumerator LoadPlayerAvatarFromUrl(string url, string id)
+        private IEnumerator LoadPlayerAvatarFromUrl(string url, string id)
         {
             using var www = new WWW(url);
             yield return www;
